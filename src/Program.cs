@@ -48,12 +48,13 @@ namespace BrariVan.Business.Tool.WebInstallerTool
                 Log.Initialize(loggingConfiguration);
                 Log.InfoForce(@"WebInstallerTool running...");
 
-                // The exit code comes only from this call; an exception thrown before it, such as
-                // in logging setup, leaves ReturnValue at 0 and the process exits with success.
+                // An exception thrown before this call, such as in logging setup, is caught below
+                // and gives exit code 1.
                 ReturnValue = UpdateWebConfigurationFile(webServerUrl);
             }
             catch (Exception ex)
             {
+                ReturnValue = 1;
                 Log.Error(ex);
             }
 
